@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class StartScene : MonoBehaviour {
+	public static bool shoulPlay = false;
+}
