@@ -52,6 +52,7 @@ public class BusControllerScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		InputHandling = FindObjectOfType<InputHandling>();
 		ActiveTransmissionTexture = TransmissionDriveTexture;
 		ActiveAcceleratorTexture = AcceleratorTextureReleased;
 		ActiveBrakeTexture = BrakeTextureReleased;
@@ -70,6 +71,54 @@ public class BusControllerScript : MonoBehaviour
 	}
 	
 	
+	
+	void Update ()
+	{
+		AcceleratorPressed = false;
+		BrakePressed = false;
+		foreach (Touch touch in Input.touches)
+		{
+			// Touches are bottom-origin, the rects GUI space.
+			Vector2 guiPosition = new Vector2(touch.position.x, Screen.height - touch.position.y);
+			float touchAngle = Mathf.Atan2(touch.position.y - wheelCenter.y, touch.position.x - wheelCenter.x) * Mathf.Rad2Deg;
+			if (touch.phase != TouchPhase.Ended)
+			{
+				AcceleratorPressed |= AcceleratorRect.Contains(guiPosition);
+				BrakePressed |= BrakeRect.Contains(guiPosition);
+			}
+			if (touch.phase == TouchPhase.Began && TransmissionRect.Contains(guiPosition))
+			{
+				TransmissionDrive = !TransmissionDrive;
+				ActiveTransmissionTexture = TransmissionDrive ? TransmissionDriveTexture : TransmissionReverseTexture;
+			}
+			if (touch.phase == TouchPhase.Began && wheelPosition.Contains(guiPosition))
+			{
+				touchId = touch.fingerId;
+				wheelBeingHeld = true;
+			}
+			else if (touch.fingerId == touchId && touch.phase == TouchPhase.Ended)
+			{
+				touchId = -1;
+				wheelBeingHeld = false;
+			}
+			else if (touch.fingerId == touchId)
+			{
+				// Counter-clockwise is positive.
+				wheelAngle = Mathf.Clamp(wheelAngle + Mathf.DeltaAngle(wheelTempAngle, touchAngle), -maximumAngle, maximumAngle);
+			}
+			if (touch.fingerId == touchId)
+				wheelTempAngle = touchAngle;
+		}
+		ActiveAcceleratorTexture = AcceleratorPressed ? AcceleratorTexturePressed : AcceleratorTextureReleased;
+		ActiveBrakeTexture = BrakePressed ? BrakeTexturePressed : BrakeTextureReleased;
+		// The bus steers while the wheel is held or swinging back, so the arrow keys steer while it rests.
+		bool steering = wheelBeingHeld || wheelAngle != 0;
+		if (!wheelBeingHeld)
+			wheelAngle = Mathf.MoveTowards(wheelAngle, 0, wheelFreeSpeed * Time.deltaTime);
+		SteeringAngle = wheelAngle;
+		if (steering)
+			InputHandling.SignalTurn(wheelAngle);
+	}
 	
 	void OnGUI ()
 	{

@@ -67,6 +67,14 @@ public class GameTests : IDisposable {
 		Frame("Start");
 	}
 
+	// One frame with these touches, bottom-origin as Unity's.
+	void Touches (params Touch[] touches) {
+		Input.touches = touches;
+		Frame("Update", "FixedUpdate");
+	}
+
+	Touch At (float x, float y, TouchPhase phase = TouchPhase.Began, int fingerId = 1) { return new Touch { fingerId = fingerId, position = new Vector2(x, y), phase = phase }; }
+
 	[Fact]
 	public void GameEndRecordsAWinInEachRace () {
 		GameObject bus = Make("Bus");
@@ -181,5 +189,55 @@ public class GameTests : IDisposable {
 		Application.LoadLevel("StartScene");
 		Frame("Update");
 		Assert.True(Admob.onGuie);
+	}
+
+	[Fact]
+	public void PedalsArePressedWhileTouched () {
+		Race();
+		Touches(At(1230, 30), At(1100, 30, TouchPhase.Began, 2));
+		Assert.True(controller.AcceleratorPressed);
+		Assert.True(controller.BrakePressed);
+		Frame("OnGUI");
+		Assert.Equal(1, Count("Area AcceleratorTexturePressed"));
+		Touches(At(1230, 30, TouchPhase.Ended), At(1100, 30, TouchPhase.Moved, 2));
+		Assert.False(controller.AcceleratorPressed);
+		Assert.Equal(10, wheels[2].brakeTorque);
+		Frame("OnGUI");
+		Assert.Equal(1, Count("Area AcceleratorTextureReleased"));
+		Assert.Equal(2, Count("Area BrakeTexturePressed"));
+	}
+
+	[Fact]
+	public void TransmissionTapTogglesOnce () {
+		Race();
+		Touches(At(1200, 170));
+		Touches(At(1200, 170, TouchPhase.Moved));
+		Assert.False(controller.TransmissionDrive);
+		Frame("OnGUI");
+		Assert.Equal(1, Count("Area TransmissionReverseTexture"));
+		Touches(At(1200, 170, TouchPhase.Ended));
+		Touches(At(1200, 170));
+		Assert.True(controller.TransmissionDrive);
+	}
+
+	[Fact]
+	public void WheelTurnsStopsAndSwingsBack () {
+		Race();
+		controller.maximumAngle = 120;
+		Touches(At(228, 117.66667f));
+		Touches(At(128, 217.66667f, TouchPhase.Moved));
+		Assert.Equal(90, controller.SteeringAngle, 2);
+		Assert.Equal(-4.5f, wheels[0].steerAngle, 2);
+		Frame("OnGUI");
+		Assert.Contains("DrawTexture wheelTexture (x 0, y 474.3333, 256x256) rotated -90 ", output.ToString());
+		Assert.Equal(3, Count("Box "));
+		Touches(At(28, 117.66667f, TouchPhase.Moved));
+		Assert.Equal(120, controller.SteeringAngle);
+		Touches(At(28, 117.66667f, TouchPhase.Ended));
+		Assert.Equal(116, controller.SteeringAngle, 2);
+		for (int i = 0; i < 29; i++)
+			Touches();
+		Assert.Equal(0, controller.SteeringAngle);
+		Assert.Equal(0, wheels[1].steerAngle);
 	}
 }
