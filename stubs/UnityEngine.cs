@@ -56,7 +56,6 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		public GameObject gameObject;
-		public Transform transform { get { return gameObject.transform; } }
 		public new string name { get { return gameObject.name; } }
 		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
