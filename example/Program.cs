@@ -73,8 +73,9 @@ public class Program {
 		queued.Clear();
 		Send("Update");
 		Send("FixedUpdate");
-		// A key lasts one frame; a touch moves after its first, and a lifted one ends.
-		Input.keys.Clear();
+		// A key lasts one frame and is up the next; a touch moves after its first, and a lifted one ends.
+		Input.keysUp = Input.keys;
+		Input.keys = new List<KeyCode>();
 		foreach (Touch touch in Input.touches) {
 			if (touch.phase == TouchPhase.Ended)
 				touches.Remove(touch.fingerId);

@@ -14,8 +14,8 @@ public class Admob:MonoBehaviour {
 	public  bool addCount = false;
 	public bool showBanner = false;
 	public bool showIntetital = false;
-	public string admob_banner_key;
-	public string admob_Intertial_key;
+	public string admob_banner_key = "ca-app-pub-0000000000000000/0000000000";
+	public string admob_Intertial_key = "ca-app-pub-0000000000000000/1111111111";
 	public static bool intertialshow = false;
 	
 	private BannerView bannerView;
@@ -45,7 +45,7 @@ public class Admob:MonoBehaviour {
 	}
 	
 	private void RequestBanner(){
-		string adUnitId = "ca-app-pub-0000000000000000/0000000000";
+		string adUnitId = admob_banner_key;
 		
 		this.bannerView = new BannerView(adUnitId,AdSize.Banner, AdPosition.Top);
 		this.bannerView.AdLoaded += this.HandleAdLoaded;
@@ -62,7 +62,7 @@ public class Admob:MonoBehaviour {
 	
 	private void RequestInterstitial()
 	{
-		string adUnitId = "ca-app-pub-0000000000000000/1111111111";
+		string adUnitId = admob_Intertial_key;
 		
 		// Initialize an InterstitialAd.
 		this.interstitial = new InterstitialAd(adUnitId);

@@ -22,8 +22,8 @@ public class BusControllerScript : MonoBehaviour
 	/// The brake sits 10 px left of the accelerator. On a 1280-wide screen the brake spans
 	/// 1070–1170 and the accelerator 1180–1280.
 	/// </summary>
-	private float BrakeX = Screen.width - 100 - 100 - 10;
-	private float BrakeY = Screen.height - 100;
+	private float BrakeX;
+	private float BrakeY;
 	private float BrakeWidth = 100;
 	private float BrakeHeight = 100;
 	public Texture2D BrakeTextureReleased;
@@ -31,8 +31,8 @@ public class BusControllerScript : MonoBehaviour
 	private Texture2D ActiveBrakeTexture;
 	public bool BrakePressed;
 	private Rect BrakeRect;
-	private float AcceleratorX = Screen.width - 100;
-	private float AcceleratorY = Screen.height - 100;
+	private float AcceleratorX;
+	private float AcceleratorY;
 	private float AcceleratorWidth = 100;
 	private float AcceleratorHeight = 100;
 	public Texture2D AcceleratorTextureReleased;
@@ -41,8 +41,8 @@ public class BusControllerScript : MonoBehaviour
 	public bool AcceleratorPressed;
 	private Rect AcceleratorRect;
 	public bool TransmissionDrive = true;
-	private float TransmissionX = Screen.width - 150;
-	private float TransmissionY = Screen.width - 750;
+	private float TransmissionX;
+	private float TransmissionY;
 	private float TransmissionWidth = 150;
 	private float TransmissionHeight = 150;
 	public Texture2D TransmissionDriveTexture;
@@ -53,6 +53,13 @@ public class BusControllerScript : MonoBehaviour
 	void Start ()
 	{
 		InputHandling = FindObjectOfType<InputHandling>();
+		// Screen can't be read while the component is constructed.
+		BrakeX = Screen.width - 100 - 100 - 10;
+		BrakeY = Screen.height - 100;
+		AcceleratorX = Screen.width - 100;
+		AcceleratorY = Screen.height - 100;
+		TransmissionX = Screen.width - 150;
+		TransmissionY = Screen.width - 750;
 		ActiveTransmissionTexture = TransmissionDriveTexture;
 		ActiveAcceleratorTexture = AcceleratorTextureReleased;
 		ActiveBrakeTexture = BrakeTextureReleased;

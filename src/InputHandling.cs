@@ -34,6 +34,10 @@ public class InputHandling : MonoBehaviour {
 		{
 			SignalTurn(90);
 		}
+		if(Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.LeftArrow))
+		{
+			SignalTurn(0);
+		}
 
 	}
 
@@ -58,11 +62,11 @@ public class InputHandling : MonoBehaviour {
 			}
 
 		}
-		else if(BusController.BrakePressed)
+		else
 		{
 			SlowDownSpeed = true;
 		}
-		// Once braking starts this stays set until the accelerator is pressed again: brake torque
+		// Once the accelerator is let go this stays set until it is pressed again: brake torque
 		// is 10 while braking and 2 while coasting.
 		if(SlowDownSpeed)
 		{

@@ -140,12 +140,13 @@ namespace UnityEngine {
 		public TouchPhase phase;
 	}
 
-	// Set for the current frame by a host or a test. A key is held for one frame, so held is pressed.
+	// Set for the current frame by a host or a test. A key is held for one frame, so held is pressed; keysUp were let go.
 	public static class Input {
-		public static List<KeyCode> keys = new List<KeyCode>();
+		public static List<KeyCode> keys = new List<KeyCode>(), keysUp = new List<KeyCode>();
 		public static Touch[] touches = new Touch[0];
 		public static bool GetKey (KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown (KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyUp (KeyCode key) { return keysUp.Contains(key); }
 	}
 
 	public static class PlayerPrefs {

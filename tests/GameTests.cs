@@ -24,6 +24,7 @@ public class GameTests : IDisposable {
 			UnityEngine.Object.Destroy(obj);
 		PlayerPrefs.DeleteAll();
 		Input.keys.Clear();
+		Input.keysUp.Clear();
 		Input.touches = new Touch[0];
 		Timer.success = Timer.failed = Admob.intertialshow = false;
 	}
@@ -114,6 +115,8 @@ public class GameTests : IDisposable {
 		Frame("FixedUpdate");
 		Assert.Equal(100, wheels[3].motorTorque);
 		controller.AcceleratorPressed = false;
+		Frame("FixedUpdate");
+		Assert.Equal(0, wheels[3].motorTorque);
 		controller.BrakePressed = true;
 		Frame("FixedUpdate");
 		Assert.Equal(0, wheels[2].motorTorque);
@@ -127,6 +130,10 @@ public class GameTests : IDisposable {
 		Assert.Equal(-4.5f, wheels[1].steerAngle);
 		Assert.Equal(7.2f, tyres[0].transform.localRotation.eulerAngles.x, 3);
 		Assert.Equal(-4.5f, tyres[0].transform.localRotation.eulerAngles.y);
+		Input.keysUp.Add(KeyCode.LeftArrow);
+		Input.keys.Clear();
+		Frame("Update");
+		Assert.Equal(0, wheels[1].steerAngle);
 	}
 
 	[Fact]
@@ -167,9 +174,10 @@ public class GameTests : IDisposable {
 		Frame("Start");
 		Assert.Equal(0, Count("BannerView shows"));
 		admob.showBanner = admob.showIntetital = true;
+		admob.admob_banner_key = admob.admob_Intertial_key = "mine";
 		Frame("Start", "Update");
-		Assert.Equal(1, Count("BannerView shows"));
-		Assert.Equal(1, Count("InterstitialAd shows"));
+		Assert.Equal(1, Count("BannerView shows mine"));
+		Assert.Equal(1, Count("InterstitialAd shows mine"));
 		Assert.False(admob.addCount);
 		Admob.intertialshow = true;
 		Frame("Update");
