@@ -140,7 +140,8 @@ namespace UnityEngine {
 		public TouchPhase phase;
 	}
 
-	// Set for the current frame by a host or a test. A key is held for one frame, so held is pressed; keysUp were let go.
+	// Set for the current frame by a host or a test. A key is held for one frame, so held is pressed;
+	// keysUp were let go.
 	public static class Input {
 		public static List<KeyCode> keys = new List<KeyCode>(), keysUp = new List<KeyCode>();
 		public static Touch[] touches = new Touch[0];
