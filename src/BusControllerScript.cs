@@ -54,11 +54,11 @@ public class BusControllerScript : MonoBehaviour
 	{
 		InputHandling = FindObjectOfType<InputHandling>();
 		// Screen can't be read while the component is constructed.
-		BrakeX = Screen.width - 100 - 100 - 10;
-		BrakeY = Screen.height - 100;
-		AcceleratorX = Screen.width - 100;
-		AcceleratorY = Screen.height - 100;
-		TransmissionX = Screen.width - 150;
+		BrakeX = Screen.width - AcceleratorWidth - BrakeWidth - 10;
+		BrakeY = Screen.height - BrakeHeight;
+		AcceleratorX = Screen.width - AcceleratorWidth;
+		AcceleratorY = Screen.height - AcceleratorHeight;
+		TransmissionX = Screen.width - TransmissionWidth;
 		TransmissionY = Screen.width - 750;
 		ActiveTransmissionTexture = TransmissionDriveTexture;
 		ActiveAcceleratorTexture = AcceleratorTextureReleased;
