@@ -45,9 +45,7 @@ public class Admob:MonoBehaviour {
 	}
 	
 	private void RequestBanner(){
-		string adUnitId = admob_banner_key;
-		
-		this.bannerView = new BannerView(adUnitId,AdSize.Banner, AdPosition.Top);
+		this.bannerView = new BannerView(admob_banner_key,AdSize.Banner, AdPosition.Top);
 		this.bannerView.AdLoaded += this.HandleAdLoaded;
 		this.bannerView.AdFailedToLoad += this.HandleAdFailedToLoad;
 		this.bannerView.AdOpened += this.HandleAdOpened;
@@ -62,10 +60,8 @@ public class Admob:MonoBehaviour {
 	
 	private void RequestInterstitial()
 	{
-		string adUnitId = admob_Intertial_key;
-		
 		// Initialize an InterstitialAd.
-		this.interstitial = new InterstitialAd(adUnitId);
+		this.interstitial = new InterstitialAd(admob_Intertial_key);
 		
 		// Register for ad events.
 		this.interstitial.AdLoaded += this.HandleInterstitialLoaded;
